@@ -110,7 +110,7 @@ namespace Garneza.Client.AppUI
                 _userInfo.ProcessId = Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture);
                 UserUtil.Save(_userInfo);
                 _url = "http://chat." + _userInfo.Domain;
-                if (GetIsHttpsDomain(_userInfo.Domain) && !IsWindowsXP)
+                if (Common.GetIsHttpsDomain(_userInfo.Domain) && !IsWindowsXP)
                 {
                     _url = "https://chat." + _userInfo.Domain;
                 }
@@ -441,7 +441,7 @@ namespace Garneza.Client.AppUI
                 var reg = Registry.LocalMachine.OpenSubKey("Software\\microsoft\\windows\\currentversion\\run", true);
                 if (!tsmAutoStart.Checked)
                 {
-                    reg.SetValue("XWT", AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "XWTProtect.exe");
+                    reg.SetValue("XWT", AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "TORLALIAProtect.exe");
                 }
                 else
                 {
@@ -495,13 +495,6 @@ namespace Garneza.Client.AppUI
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         static extern bool DestroyIcon(IntPtr handle);
-
-        public static bool GetIsHttpsDomain(string domain)
-        {
-            bool isHttpsDomain = domain.Contains("sitealpha") || domain.Contains("sitebravo") || domain.Contains("sitecharlie") ||
-                domain.Contains("sitedelta") || domain.Contains("siteecho") || domain.Contains("sitefoxtrot") || domain.Contains("sitegolf");
-            return isHttpsDomain;
-        }
 
         public static bool IsWindowsXP
         {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;
-using Garneza.Client.CommLibrary;
+using Garneza.Client.CommLibrary.Utilities;
 using System.Diagnostics;
 
 namespace Garneza.Client.AppUI
@@ -55,7 +55,7 @@ namespace Garneza.Client.AppUI
             {
                 msg = string.Format("应用程序线程错误:{0}", e);
             }
-            SetLog(msg);
+            Common.SetLog(msg);
             MessageBox.Show("发生错误，请查看程序日志！", "系统错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
             // Exits with code 0 even after an error, so callers cannot tell a crash from a normal
             // close by the exit code.
@@ -68,33 +68,9 @@ namespace Garneza.Client.AppUI
             Exception expException = e.ExceptionObject as Exception;
             string errorStr = "出现应用程序未处理的异常：" + DateTime.Now + "\r\n";
             string msg = expException != null ? string.Format(errorStr + "Application UnhandledException:{0};\n\r堆栈信息:{1}", expException.Message, expException.StackTrace) : string.Format("Application UnhandledError:{0}", e);
-            SetLog(msg);
+            Common.SetLog(msg);
             MessageBox.Show("发生错误，请查看程序日志！", "系统错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
             System.Environment.Exit(0);
-        }
-        public static void SetLog(string exceptionStr)
-        {
-            StreamWriter sw = null;
-            try
-            {
-                string pathString = AppDomain.CurrentDomain.BaseDirectory;
-                pathString = pathString + @"\log";
-                if (!Directory.Exists(pathString)) Directory.CreateDirectory(pathString);
-                // One file per day, for example log\20240105.txt; true appends, so several errors
-                // on the same day share the file.
-                sw = new StreamWriter(pathString + @"\" + DateTime.Now.ToString("yyyyMMdd") + ".txt", true);
-                sw.WriteLine(DateTime.Now + ": " + exceptionStr + "\r\n");
-            }
-            catch
-            { }
-            finally
-            {
-                if (sw != null)
-                {
-                    sw.Close();
-                    sw.Dispose();
-                }
-            }
         }
     }
 }
