@@ -323,9 +323,9 @@ namespace Garneza.Client.AppUI
             base.DefWndProc(ref m);
         }
 
-        protected override void OnClosing(CancelEventArgs e)
+        protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!_isExit && ((FormClosingEventArgs)e).CloseReason.ToString() == "UserClosing")
+            if (!_isExit && e.CloseReason.ToString() == "UserClosing")
             {
                 if (_userInfo.IsFirst)
                 {
@@ -338,7 +338,7 @@ namespace Garneza.Client.AppUI
                 Hide();
                 _isHide = true;
             }
-            base.OnClosing(e);
+            base.OnFormClosing(e);
         }
         #endregion
 
