@@ -38,6 +38,8 @@ namespace Garneza.Client.Tests
         public void Dispose()
         {
             Field<bool>("_isExit", true);
+            // The tray icon is taken down here: left to the finalizer, it reaches X11 after it is gone.
+            Field<NotifyIcon>("notifyIcon").Dispose();
             _form.Dispose();
         }
 
