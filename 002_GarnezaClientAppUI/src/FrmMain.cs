@@ -188,7 +188,7 @@ namespace Garneza.Client.AppUI
                         {
                             try
                             {
-                                var cookie = cookieStr.Split('=');
+                                var cookie = cookieStr.Split(new[] { '=' }, 2);
                                 if (cookie[0].Length > 19 && cookie[0].Substring(0, 19) == "mtcached_mtsession_")
                                 {
                                     var cookie0 = _cc.GetCookies(new Uri(_url))["ASP.NET_SessionId"];

@@ -38,7 +38,12 @@ namespace Garneza.Client.AppUI
             {
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                Application.Run(new FrmMain(args[0], args[1], args[2]));
+                // FrmMain closes itself when the account is not saved: there is no window to run then.
+                FrmMain frmMain = new FrmMain(args[0], args[1], args[2]);
+                if (!frmMain.IsDisposed)
+                {
+                    Application.Run(frmMain);
+                }
             }            
         }
         static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)

@@ -37,19 +37,19 @@ namespace Garneza.Client.Tests
         }
 
         [Fact]
-        public void UnknownAccountIsLogged()
+        public void UnknownAccountEndsWithoutAnError()
         {
             var file = Path.Combine(Path.Combine(AppBase, "log"), DateTime.Now.ToString("yyyyMMdd") + ".txt");
             if (File.Exists(file)) File.Delete(file);
 
             using (var xwt = StartXwt("nobody secret nobody.sitealpha.example"))
             {
-                var watch = Stopwatch.StartNew();
-                while (!File.Exists(file) && watch.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(100);
-                // The error's message box waits for a click that no one gives.
-                xwt.Kill();
+                // An error's message box would wait for a click that no one gives.
+                var exited = xwt.WaitForExit(30000);
+                if (!exited) xwt.Kill();
+                Assert.True(exited);
             }
-            Assert.Contains("出现应用程序未处理的异常", File.ReadAllText(file));
+            Assert.False(File.Exists(file));
         }
     }
 }
