@@ -65,7 +65,7 @@ namespace Garneza.Client.Login
                 {
                     SingleLoginPage();
                     var userInfo = myLoginList.Source[0];
-                    SingleLoginDataBaing(userInfo);
+                    SingleLoginDataBinding(userInfo);
                     if (userInfo.AutoLogin) BtnLogin_OnClick(null, null);
                 }
                 //有多个，判断是否是同一个时间的
@@ -73,7 +73,7 @@ namespace Garneza.Client.Login
                 {
                     if (myLoginList.Source[0].LoginTime == myLoginList.Source[1].LoginTime)
                     {
-                        SingleLoginDataBaing(myLoginList.Source[0]);
+                        SingleLoginDataBinding(myLoginList.Source[0]);
                         LoginListPage();
                         if (myLoginList.Source[0].AutoLogin) BtnLogin_OnClick(null, null);
                     }
@@ -81,7 +81,7 @@ namespace Garneza.Client.Login
                     {
                         SingleLoginPage();
                         var userInfo = myLoginList.Source[0];
-                        SingleLoginDataBaing(myLoginList.Source[0]);
+                        SingleLoginDataBinding(myLoginList.Source[0]);
                         if (userInfo.AutoLogin)
                             BtnLogin_OnClick(null, null);
                     }
@@ -181,9 +181,9 @@ namespace Garneza.Client.Login
                         var p = model.PassWord;
                         var c = "";
 
-                        int statu = NewLogin(model.Domain, ref u, ref p, ref c);
+                        int status = NewLogin(model.Domain, ref u, ref p, ref c);
 
-                        if (statu == 2)
+                        if (status == 2)
                         {
                             try
                             {
@@ -208,7 +208,7 @@ namespace Garneza.Client.Login
                             }
 
                         }
-                        else if (statu == 1 && model.Domain.IndexOf("galvevex") > -1)
+                        else if (status == 1 && model.Domain.IndexOf("galvevex") > -1)
                         {
                             this.Dispatcher.Invoke(new Action(() =>
                             {
@@ -217,7 +217,7 @@ namespace Garneza.Client.Login
                             }));
                             return;
                         }
-                        else if (statu == 3)
+                        else if (status == 3)
                         {
                             this.Dispatcher.Invoke(new Action(() =>
                             {
@@ -265,9 +265,9 @@ namespace Garneza.Client.Login
                             var u = model.UserName;
                             var p = model.PassWord;
                             var c = "";
-                            int statu = NewLogin(model.Domain, ref u, ref p, ref c);
+                            int status = NewLogin(model.Domain, ref u, ref p, ref c);
 
-                            if (statu == 2)
+                            if (status == 2)
                             {
                                 try
                                 {
@@ -293,7 +293,7 @@ namespace Garneza.Client.Login
                                     Common.SetLog(exception, model.Domain + " " + u + " " + userId + " ");
                                 }
                             }
-                            else if (statu == 1 && model.Domain.IndexOf("galvevex") > -1)
+                            else if (status == 1 && model.Domain.IndexOf("galvevex") > -1)
                             {
                                 this.Dispatcher.Invoke(new Action<UserInfo>(m =>
                                 {
@@ -302,7 +302,7 @@ namespace Garneza.Client.Login
                                     LoginListPage();
                                 }), model);
                             }
-                            else if (statu == 3)
+                            else if (status == 3)
                             {
                                 this.Dispatcher.Invoke(new Action<UserInfo>(m =>
                                 {
@@ -390,7 +390,7 @@ namespace Garneza.Client.Login
             {
                 if (UserUtil.Add(model))
                 {
-                    myLoginList.AddUser((UserInfo)e.Source);
+                    myLoginList.AddUser(model);
                     LoginListPage();
                     myLoginList.LastPage();
                     e.Handled = true;
@@ -688,7 +688,7 @@ namespace Garneza.Client.Login
             btnCancelLogin.Focus();
         }
 
-        private void SingleLoginDataBaing(UserInfo user)
+        private void SingleLoginDataBinding(UserInfo user)
         {
             mySingleLogin.Domain = user.Domain;
             mySingleLogin.SiteName = user.SiteName;
