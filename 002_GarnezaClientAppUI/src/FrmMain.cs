@@ -85,13 +85,13 @@ namespace Garneza.Client.AppUI
         /// <param name="handle">欲闪烁的窗口 Handle值</param>
         private static void FlashWindow(IntPtr handle)
         {
-            FLASHWINFO falsh_window = new FLASHWINFO();
-            falsh_window.cbSize = Convert.ToUInt32(Marshal.SizeOf(falsh_window));// 结构体的大小
-            falsh_window.hwnd = handle;          // 请求去闪烁的窗口的Handle
-            falsh_window.dwFlags = FLASHW_TRAY | FLASHW_TIMERNOFG;  // 闪烁任务栏按钮，直到窗口来到前台
-            falsh_window.uCount = UInt32.MaxValue;  // 闪烁窗口的次数，无限次就为-1
-            falsh_window.dwTimeout = 0; // 0意味着窗口的默认光标闪烁率
-            FlashWindowEx(ref falsh_window);
+            FLASHWINFO flashInfo = new FLASHWINFO();
+            flashInfo.cbSize = Convert.ToUInt32(Marshal.SizeOf(flashInfo));// 结构体的大小
+            flashInfo.hwnd = handle;          // 请求去闪烁的窗口的Handle
+            flashInfo.dwFlags = FLASHW_TRAY | FLASHW_TIMERNOFG;  // 闪烁任务栏按钮，直到窗口来到前台
+            flashInfo.uCount = UInt32.MaxValue;  // 闪烁窗口的次数，无限次就为-1
+            flashInfo.dwTimeout = 0; // 0意味着窗口的默认光标闪烁率
+            FlashWindowEx(ref flashInfo);
         }
 
         #region Constructor
@@ -104,7 +104,7 @@ namespace Garneza.Client.AppUI
             _ssignPassword = ssignPassword;
             _cc = new CookieContainer();
             _userInfo = UserUtil.GetModel(dirName);
-            _sndPlayer = new System.Media.SoundPlayer(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Sound\\\\msg.wav");
+            _sndPlayer = new System.Media.SoundPlayer(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Sound\\msg.wav");
             if (_userInfo != null)
             {
                 _userInfo.ProcessId = Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture);
@@ -325,7 +325,7 @@ namespace Garneza.Client.AppUI
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!_isExit && e.CloseReason.ToString() == "UserClosing")
+            if (!_isExit && e.CloseReason == CloseReason.UserClosing)
             {
                 if (_userInfo.IsFirst)
                 {

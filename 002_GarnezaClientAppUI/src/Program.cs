@@ -53,8 +53,8 @@ namespace Garneza.Client.AppUI
             Exception exp = e.Exception;
             if (exp != null)
             {
-                msg = string.Format("" + errorStr + "异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n",
-                (exp.GetType()).Name, exp.Message, exp.StackTrace);
+                msg = string.Format(errorStr + "异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n",
+                exp.GetType().Name, exp.Message, exp.StackTrace);
             }
             else
             {
